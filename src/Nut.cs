@@ -1294,7 +1294,7 @@ public class Nut : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Returns the first entry whose ClearTime is at or below the clear time, so entries must be in
+	/// Returns the first entry whose ClearTime the clear time does not exceed, so entries must be in
 	/// order of ascending ClearTime. A ClassName of "CLASS_n" maps to message n + 1. If none match,
 	/// the last entry's message index is used.
 	/// </summary>
@@ -1302,7 +1302,7 @@ public class Nut : MonoBehaviour {
 		
 		for (int i = 0; i < m_ClassList.Param.Length; i++) {
 			
-			if (this.ClassList.Param[i].ClearTime <= clearTime) {
+			if (clearTime <= this.ClassList.Param[i].ClearTime) {
 				return (App.UI.GetGameMessage ((Message.Game_msg)(1 + int.Parse (this.ClassList.Param [i].ClassName.Replace ("CLASS_", string.Empty)))));
 			}
 		}
