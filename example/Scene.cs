@@ -36,8 +36,8 @@ public static class Scene
 		Sprite(Make("Great", panel, 0), "great");
 		GameObject message = Make("NutMessage", panel, 0);
 		Sprite(Make("StartGUide", message, 0), "start_guide");
-		Sprite(Make("Message", Make("BadSwipe1", message, 0), 0), "advice_00");
-		Sprite(Make("Message", Make("BadSwipe2", message, 0), 0), "advice_00");
+		Sprite(Make("Message", Make("BadSwipe1", message, 0), 0), "advice_01");
+		Sprite(Make("Message", Make("BadSwipe2", message, 0), 0), "advice_02");
 		GameObject menuButton = Make("MenuButton", panel, 0);
 		Sprite(menuButton, "menu");
 
