@@ -53,7 +53,7 @@ public static class Scene
 		Sprite(Make("Face2", face, 0), "face01");
 
 		// The bolt set, in climb distance: the first bolt ends at 3, the space band runs from
-		// 3.6 to 4.6, the slow band from 9.6 to 10.75, and the top is 16.
+		// 3.6 to 4.0, the slow band from 9.6 to 10.75, and the top is 16.
 		GameObject boltSet = Make("BoltSet", stage, 0);
 		GameObject bolt0 = Make("Bolt0", boltSet, 0);
 		for (int i = 1; i <= 6; i++) {
@@ -62,9 +62,9 @@ public static class Scene
 		Make("Bolt0_Last", bolt0, 3.0f);
 		GameObject bolt1 = Make("Bolt1", boltSet, 0);
 		for (int i = 1; i <= 6; i++) {
-			Make("Bolt1_" + i, bolt1, 5.0f + i);
+			Make("Bolt1_" + i, bolt1, 4.4f + i);
 		}
-		Make("Bolt1_Last", bolt1, 8.0f);
+		Make("Bolt1_Last", bolt1, 7.4f);
 		Make("Bolt2", boltSet, 10.5f).transform.localScale = new Vector3(1, 0.5f, 1);
 		GameObject bolt3 = Make("Bolt3", boltSet, 0);
 		Make("Bolt3_1", bolt3, 12.0f);
