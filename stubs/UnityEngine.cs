@@ -2,7 +2,6 @@
 // the game calls. Nothing is rendered; the host program (example/) builds the scene, feeds input
 // through Host and runs frames with Host.Frame.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -70,7 +69,9 @@ namespace UnityEngine
 			m_Active = value;
 			if (activeInHierarchy) {
 				foreach (MonoBehaviour behaviour in GetComponentsInChildren<MonoBehaviour>()) {
-					behaviour.Wake();
+					if (behaviour.gameObject.activeInHierarchy) {
+						behaviour.Wake();
+					}
 				}
 			}
 		}
@@ -113,15 +114,20 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName)
 		{
-			bool received = false;
-			foreach (MonoBehaviour behaviour in GetComponentsInChildren<MonoBehaviour>()) {
-				if (behaviour.gameObject == this) {
-					received |= behaviour.Call(methodName);
-				}
-			}
-			if (!received) {
+			if (!Call(methodName)) {
 				Debug.Log("SendMessage " + methodName + " has no receiver!");
 			}
+		}
+
+		// Calls the method on each script of this object that has it; false when none has.
+		internal bool Call(string methodName)
+		{
+			bool received = false;
+			foreach (Component component in m_Components.ToArray()) {
+				MonoBehaviour behaviour = component as MonoBehaviour;
+				received |= behaviour != null && behaviour.Call(methodName);
+			}
+			return received;
 		}
 
 		public static GameObject Find(string name)
@@ -728,12 +734,7 @@ namespace UnityEngine
 		{
 			Time.time += Time.deltaTime;
 			if (s_Touching && s_PointerTarget != null && s_PointerTarget.activeInHierarchy) {
-				string message = s_Touch.phase == TouchPhase.Began ? "OnMouseDown" : s_Touch.phase == TouchPhase.Moved ? "OnMouseDrag" : "OnMouseUp";
-				foreach (MonoBehaviour behaviour in s_PointerTarget.GetComponentsInChildren<MonoBehaviour>()) {
-					if (behaviour.gameObject == s_PointerTarget) {
-						behaviour.Call(message);
-					}
-				}
+				s_PointerTarget.Call(s_Touch.phase == TouchPhase.Began ? "OnMouseDown" : s_Touch.phase == TouchPhase.Moved ? "OnMouseDrag" : "OnMouseUp");
 			}
 			List<MonoBehaviour> active = ActiveBehaviours();
 			foreach (MonoBehaviour behaviour in active) {
