@@ -88,7 +88,9 @@ public class SoundManager : MonoBehaviour
 	public void PlayBGM(string name, float fadeTime, SOUND_KIND kind)
 	{
 		if (m_BGM[(int)kind] != null) {
+			// Replaced music leaves m_BGM now, so Update won't give back its source.
 			Stop(m_BGM[(int)kind], 0.0f);
+			Destroy(m_BGM[(int)kind].source);
 		}
 		m_BGM[(int)kind] = Play(name, -1.0f, fadeTime, true);
 	}
