@@ -149,7 +149,7 @@ public class GameController : GameControllerBase
 	{
 		// Converts the stored integer back to seconds before the class lookup, e.g. 12345 becomes
 		// 12.345f.
-		float clearTime = (float)OnRequestEncordRankingSendData() / scoreRate;
+		float clearTime = OnRequestEncordRankingSendData() / scoreRate;
 		return Nut.GetComponent<Nut>().GetClassList(clearTime);
 	}
 
@@ -167,7 +167,7 @@ public class GameController : GameControllerBase
 	protected override string OnRequestDecordRankingRecieveData(int data)
 	{
 		// Three decimals matches scoreRate, so no digits are lost when formatting.
-		return ((float)data / scoreRate).ToString("0.000");
+		return (data / scoreRate).ToString("0.000");
 	}
 	
 	/// <summary>
@@ -179,10 +179,7 @@ public class GameController : GameControllerBase
 	
 	private string GetAppUrl()
 	{
-		string appUrl = string.Empty;
 		// Every platform's message uses the same ANDROID_URL link.
-		appUrl = App.UI.GetGameMessage(Message.Game_msg.ANDROID_URL);
-		
-		return appUrl;
+		return App.UI.GetGameMessage(Message.Game_msg.ANDROID_URL);
 	}
 }
