@@ -688,12 +688,12 @@ public class Nut : MonoBehaviour {
 		float hundredF = hundredD / 1000.0f;
 		
 		bool isNewRecord = false;
-		// Stops counting once past 5, so the review prompt triggers a single time once the count
-		// reaches 5.
-		if (CustomSaveData.save_field.resultCount <= 5) {
+		// Stops counting once past RESULT_COUNT_MAX, so the review prompt triggers a single time
+		// once the count reaches it.
+		if (CustomSaveData.save_field.resultCount <= CustomSaveData.RESULT_COUNT_MAX) {
 			CustomSaveData.save_field.resultCount++;
 		}
-		if (CustomSaveData.save_field.resultCount >= 5 &&
+		if (CustomSaveData.save_field.resultCount >= CustomSaveData.RESULT_COUNT_MAX &&
 			!CustomSaveData.save_field.reviewFlag) {
 			// 回数が５以上ならレビューにジャンプ
 			Native.goReview();
@@ -1241,8 +1241,8 @@ public class Nut : MonoBehaviour {
 		// ベスト記録の表示
 		CustomSaveData.Load();
 		
-		// 999999 marks "no best time yet". The stored value is in milliseconds.
-		if (CustomSaveData.save_field.highScoreClearTime < 999999) {
+		// CLEAR_TIME_MAX marks "no best time yet". The stored value is in milliseconds.
+		if (CustomSaveData.save_field.highScoreClearTime < CustomSaveData.CLEAR_TIME_MAX) {
 			float score = CustomSaveData.save_field.highScoreClearTime / 1000.0f;
 			BestScore.transform.FindChild("Score").GetComponent<exSpriteFont>().text = score.ToString ("0.000") + " sec";
 			BestScore.transform.FindChild("Score").GetComponent<exSpriteFont>().Commit();
