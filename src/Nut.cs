@@ -505,17 +505,17 @@ public class Nut : MonoBehaviour {
 		const float Rate = 2.0f;
 		
 		// 加減速後の実際の回転角
-		float correctednessSpeed = m_Speed * Rate;
+		float correctedSpeed = m_Speed * Rate;
 		
-		if (correctednessSpeed < -maxRotateSpeed) {
-			correctednessSpeed = -maxRotateSpeed;
+		if (correctedSpeed < -maxRotateSpeed) {
+			correctedSpeed = -maxRotateSpeed;
 		}
-		else if (correctednessSpeed > maxRotateSpeed) {
-			correctednessSpeed = maxRotateSpeed;
+		else if (correctedSpeed > maxRotateSpeed) {
+			correctedSpeed = maxRotateSpeed;
 		}
 		
 		this.gameObject.transform.parent.transform.eulerAngles += new Vector3 (0,
-		                                                correctednessSpeed,
+		                                                correctedSpeed,
 		                                                0);
 
 		
@@ -684,8 +684,8 @@ public class Nut : MonoBehaviour {
 	void CreateResult() {
 		
 		// Time is rounded up to whole milliseconds: 12.3451 s becomes 12346, shown as 12.346.
-		int hundredD = (int)Mathf.Ceil(m_Timer * 1000);
-		float hundredF = hundredD / 1000.0f;
+		int clearTimeMsec = (int)Mathf.Ceil(m_Timer * 1000);
+		float clearTimeSec = clearTimeMsec / 1000.0f;
 		
 		bool isNewRecord = false;
 		// Stops counting once past RESULT_COUNT_MAX, so the review prompt triggers a single time
@@ -701,11 +701,11 @@ public class Nut : MonoBehaviour {
 		}
 		
 		// The best time is stored in milliseconds and lower is better.
-		if (CustomSaveData.save_field.highScoreClearTime > hundredD) {
-			CustomSaveData.save_field.highScoreClearTime = hundredD;
+		if (CustomSaveData.save_field.highScoreClearTime > clearTimeMsec) {
+			CustomSaveData.save_field.highScoreClearTime = clearTimeMsec;
 			isNewRecord = true;
 		}
-		App.UI.CreateResult(hundredF.ToString ("0.000") + " sec", GetClassList (hundredF), isNewRecord);
+		App.UI.CreateResult(clearTimeSec.ToString ("0.000") + " sec", GetClassList (clearTimeSec), isNewRecord);
 		
 		App.Sound.PlayBGM("RESULT", 0.4f, SoundManager.SOUND_KIND.BGM_00);
 		
@@ -853,8 +853,8 @@ public class Nut : MonoBehaviour {
 			Destroy (fireworks, 1);
 		}
 
-		UnityEngine.Object somebom = Instantiate (Resources.Load ("Prefabs/Effect/" + comboEffectName));
-		Destroy (somebom, 1);
+		UnityEngine.Object comboEffect = Instantiate (Resources.Load ("Prefabs/Effect/" + comboEffectName));
+		Destroy (comboEffect, 1);
 					 
 		if (m_CombCount == 1) 
 		{
@@ -897,17 +897,17 @@ public class Nut : MonoBehaviour {
 				// コンボ数 Combo03: 9~
 				
 				// コンボの数字を変える
-				int buf = m_CombCount % 10;
+				int onesDigit = m_CombCount % 10;
 				exSprite combo_1 = ComboCounter.transform.FindChild("ComboCount1").GetComponent<exSprite>();
-				combo_1.SetSprite(combo_1.atlas, combo_1.atlas.GetIndexByName(colorName + buf), false);
+				combo_1.SetSprite(combo_1.atlas, combo_1.atlas.GetIndexByName(colorName + onesDigit), false);
 				
 				// 10のくらいの数字
 				GameObject combo_2 = ComboCounter.transform.FindChild("ComboCount2").gameObject;
 				if (m_CombCount >= 10) {
-					int re = (int)Mathf.Ceil(m_CombCount/10);
+					int tensDigit = (int)Mathf.Ceil(m_CombCount/10);
 					combo_2.renderer.enabled = true;
 					exSprite combo_10 = combo_2.GetComponent<exSprite>();
-					combo_10.SetSprite(combo_10.atlas, combo_10.atlas.GetIndexByName("max_" + re), false);
+					combo_10.SetSprite(combo_10.atlas, combo_10.atlas.GetIndexByName("max_" + tensDigit), false);
 				}
 				else {
 					combo_2.renderer.enabled = false;
